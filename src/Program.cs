@@ -37,9 +37,7 @@ namespace EventAggregator
     {
         public void Handle(string message)
         {
-            // The cast to object makes the string bind to the object-argument overload, so it is
-            // formatted like the int case.
-            Console.WriteLine("C Msg: {0}", (object)message);
+            Console.WriteLine("C Msg: {0}", message);
         }
 
         public void Handle(int message)
